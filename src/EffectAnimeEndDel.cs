@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EffectAnimeEndDel : MonoBehaviour{
+
+	public void DestroyMe() {
+		Destroy(this.gameObject);
+	}
+}

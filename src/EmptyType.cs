@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty internal class with no members or behavior.
+/// </summary>
+internal class EmptyType
+{
+}

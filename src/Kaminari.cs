@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class Kaminari : MonoBehaviour {
+
+	Transform t;
+	Rigidbody2D r2d;
+	Animator anim;
+	Battle battle;
+	float add_force = 15f  * 0.001f;
+
+	// Use this for initialization
+	void Awake () {
+		t = transform;
+		anim = GetComponent<Animator> ();
+		r2d = GetComponent<Rigidbody2D> ();
+		battle = GameObject.FindGameObjectWithTag ("GameManager").GetComponent<Battle>();
+		Vector2 dir = new Vector2 (Mathf.Cos (t.localEulerAngles.z * Mathf.Deg2Rad), Mathf.Sin (t.localEulerAngles.z * Mathf.Deg2Rad)); 
+		r2d.AddForce (dir * add_force);
+		t.position += new Vector3 (dir.x * 0.2f, dir.y * 0.2f, 0f);
+	}
+
+	void OnTriggerEnter2D (Collider2D col) {
+		if (col.tag == "WorldWallUnit") {
+			r2d.velocity = new Vector2 (-r2d.velocity.x, r2d.velocity.y);
+			// 進む方向に合わせて向きを変える
+			Vector2 v2 = r2d.velocity;
+			float ang = Mathf.Atan2 (v2.y, v2.x);
+			float deg = ang * Mathf.Rad2Deg;
+			r2d.MoveRotation (deg);
+		} else {
+			if (col.tag == "Ground") {
+				battle.GroundDamage (1);
+			}
+			t.localRotation = Quaternion.Euler (new Vector3 (0f, 0f, (float)Random.Range (0, 360)));
+			anim.SetTrigger ("delete");
+			r2d.isKinematic = true;
+			gameObject.layer = 20;
+		}
+	}
+
+	public void DestroyMe () {
+		GameObject.Destroy (gameObject);
+	}
+}
