@@ -88,6 +88,7 @@ public class ApplicationManager : MonoBehaviour
         }
 
         instance = this;
+        DontDestroyOnLoad(gameObject);
 
         Debug.Log("=== Application Startup ===");
 

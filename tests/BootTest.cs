@@ -1,0 +1,32 @@
+using System.Linq;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using Xunit;
+
+public class BootTest : GameTest
+{
+	[Fact]
+	public void BootReadsTablesAndLoadsTitleKeepingInit()
+	{
+		GameObject init = Program.Boot();
+
+		Assert.Equal(26, App.ListItemData.Count);
+		Assert.Equal(36, App.ListUnitData.Count);
+		Assert.Equal(19, App.ListEnemyData.Count);
+		Assert.Equal(new[] { 0, 3, 4, 5, 1, 2, 16, 17 }, App.ListUserDeck);
+		Assert.All(App.ListUserDeckItem, item => Assert.Equal(-1, item));
+		int[] open = { 26, 27, 28, 29, 30, 31, 42, 43 };
+		Assert.Equal(open, Enumerable.Range(0, 62).Where(i => App.ListUnlock[i]));
+
+		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.InRange(Time.time, 0.1f, 0.15f);
+		Assert.Equal(1024, Screen.height);
+		Assert.Equal(576f, Field<float>(App, "screenWidth"));
+		Assert.True(Field<BannerView>(App, "bannerView").loaded);
+
+		EngineHost.Frame();
+		Assert.True(init);
+		Assert.Same(init, GameObject.Find("Init"));
+		Assert.Equal("CueSheet_JimenBoueiGun", init.GetComponent<CriAtomSource>().cueSheet);
+	}
+}
