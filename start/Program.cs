@@ -9,9 +9,9 @@ public static class Program
 		Boot();
 	}
 
-	public static GameObject Boot()
+	public static GameObject Boot(int width = 1080, int height = 1920)
 	{
-		Screen.SetResolution(1080, 1920, true);
+		Screen.SetResolution(width, height, true);
 		GameObject init = new GameObject("Init");
 		init.AddComponent<ApplicationManager>();
 		init.AddComponent<ADX2SoundManager>();
