@@ -28,7 +28,7 @@ public class Kaminari : MonoBehaviour {
 			float deg = ang * Mathf.Rad2Deg;
 			r2d.MoveRotation (deg);
 		} else {
-			if (col.tag == "Ground") {
+			if (col.tag == "Ground" && gameObject.layer == LayerMask.NameToLayer ("EnemyAttack")) {
 				battle.GroundDamage (1);
 			}
 			t.localRotation = Quaternion.Euler (new Vector3 (0f, 0f, (float)Random.Range (0, 360)));

@@ -58,8 +58,6 @@ public class BattleScreenTest : BattleTest
 		Assert.Same(battle.enemySprite[16], graphics.Find("UnitPictureContainer/EnemySprite").GetComponent<UI2DSprite>().sprite2D);
 	}
 
-	static CriAtomSource Sound { get { return App.GetComponent<CriAtomSource>(); } }
-
 	static bool CostCheck(int slot) { return Button(slot).transform.Find("UnitButtonGraphics/CostCheck").gameObject.activeSelf; }
 
 	[Fact]

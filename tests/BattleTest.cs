@@ -60,7 +60,9 @@ public abstract class BattleTest : GameTest
 	{
 		if (EngineHost.prefabs.TryGetValue("Shot/" + name, out GameObject made)) return made;
 		GameObject go = Body(name, tag, 18);
-		go.AddComponent<T>();
+		T script = go.AddComponent<T>();
+		if (script is Pulse pulse) pulse.pf_effect = pulse.pf_hit_effect = Effect;
+		if (script is Bazooka bazooka) bazooka.pf_effect = Effect;
 		Child(go, "effect_pos");
 		Child(go, "sprite/sub1");
 		Child(go, "sprite/sub2");
@@ -71,10 +73,11 @@ public abstract class BattleTest : GameTest
 
 	protected static GameObject UnitPrefab(string name, Type script)
 	{
-		GameObject go = Body(name, "Unit");
+		GameObject go = Body(name, "Unit", 8);
 		go.transform.position = new Vector3(10, 10, 0);
 		Child(go, "body").AddComponent<SpriteRenderer>();
 		Child(go, "attack_pos").transform.localPosition = new Vector3(0.2f, 0, 0);
+		Child(go, "sword").AddComponent<Rigidbody2D>().tag = "Attack";
 		TamaBase tama = (TamaBase)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(script).Invoke(go, null);
 		tama.HP = 3;
 		tama.attack_spped = 1f;
@@ -112,6 +115,7 @@ public abstract class BattleTest : GameTest
 			case Enemy_Bunretsu b: b.pf_enemy_self = go; break;
 			case Enemy_Drop d: d.pf_enemy_bomb = drop; break;
 			case Enemy_Moguri m: m.pf_enemy_bomb = drop; break;
+			case Enemy_BossDrill m: m.pf_enemy_bomb = drop; break;
 			case Enemy_Bomb b: b.pf_enemy_bomb = drop; break;
 			case Enemy_BossA a: a.pf_enemy_bomb = drop; break;
 			case Enemy_BossC c: c.pf_enemy_bomb = drop; c.pf_enemy_boss = EnemyPrefab("Enemy_BossHone", typeof(Enemy_BossHone)); break;
@@ -235,7 +239,40 @@ public abstract class BattleTest : GameTest
 		EngineHost.Frame();
 	}
 
-	protected int Money { get { return Field<int>(battle, "Money"); } }
+	protected int Money
+	{
+		get { return Field<int>(battle, "Money"); }
+		set { typeof(Battle).GetField("Money", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(battle, value); }
+	}
+
+	protected static CriAtomSource Sound { get { return App.GetComponent<CriAtomSource>(); } }
+
+	protected static GameObject Spawn(string path, float x, float y, float deg = 0)
+	{
+		return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.Euler(0, 0, deg));
+	}
+
+	// What a contact hands over: a collider of that tag and layer, away from the field.
+	protected static Collider2D Contact(string tag, int layer = 0)
+	{
+		GameObject go = Obj("Contact " + tag);
+		go.transform.position = new Vector3(100, 100, 0);
+		go.tag = tag;
+		go.layer = layer;
+		return go.AddComponent<BoxCollider2D>();
+	}
+
+	protected static void Touch(GameObject target, Collider2D col, int times = 1)
+	{
+		for (int i = 0; i < times; i++) EngineHost.Send(target, "OnTriggerEnter2D", col);
+	}
+
+	protected static int Count(string name)
+	{
+		return EngineHost.objects.FindAll(go => go && go.name == name).Count;
+	}
+
+	protected static bool Triggered(GameObject go, string trigger) { return go.GetComponent<Animator>().triggers.Contains(trigger); }
 
 	protected static UnitButton Button(int slot) { return GameObject.Find("UnitButton " + slot).GetComponent<UnitButton>(); }
 
