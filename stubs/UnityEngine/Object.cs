@@ -196,6 +196,7 @@ namespace UnityEngine
 	{
 		internal bool awoken;
 		internal bool started;
+		internal int bornFrame;
 
 		public void Invoke(string methodName, float time) { EngineHost.Invoke(this, methodName, time); }
 	}
