@@ -272,6 +272,38 @@ public abstract class BattleTest : GameTest
 		return EngineHost.objects.FindAll(go => go && go.name == name).Count;
 	}
 
+	// The unit help window of the Edit and Gacha scenes, hidden.
+	protected static GameObject HelpWindow(GameObject parent = null)
+	{
+		GameObject help = Obj("UnitHelp", parent, false);
+		GameObject graphics = Child(help, "ButtonUnitHelp/UnitButtonGraphics");
+		Child(graphics, "BG").AddComponent<UI2DSprite>();
+		Labelled("UnitName", graphics);
+		Labelled("UnitText", graphics).GetComponent<UILabel>().width = 320;
+		Child(graphics, "UnitPictureContainer");
+		return help;
+	}
+
+	// A scene button that the UI kit presses with OnPress.
+	protected static T Button<T>(string id, bool inMenu = false) where T : MonoBehaviour
+	{
+		GameObject go = Obj("Button" + id, null, false);
+		go.AddComponent<Animator>();
+		T b = go.AddComponent<T>();
+		typeof(T).GetField("button_id").SetValue(b, id);
+		typeof(T).GetField("pause_flg").SetValue(b, inMenu);
+		go.SetActive(true);
+		return b;
+	}
+
+	// A tap as the UI kit sends it, then the release animation's event if one played.
+	protected static void Press(MonoBehaviour b)
+	{
+		EngineHost.Send(b.gameObject, "OnPress", true);
+		EngineHost.Send(b.gameObject, "OnPress", false);
+		if (b.GetComponent<Animator>().triggers.Remove("release")) EngineHost.Send(b.gameObject, "AnimeReleaseEnd");
+	}
+
 	protected static bool Triggered(GameObject go, string trigger) { return go.GetComponent<Animator>().triggers.Contains(trigger); }
 
 	protected static UnitButton Button(int slot) { return GameObject.Find("UnitButton " + slot).GetComponent<UnitButton>(); }

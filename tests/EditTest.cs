@@ -46,12 +46,7 @@ public class EditTest : BattleTest
 		edit.pauseBG = Obj("PauseBG", null, false);
 		edit.cancel_menu = Obj("CancelMenu", null, false);
 		edit.save_menu = Obj("SaveMenu", null, false);
-		edit.unitHelp = Obj("UnitHelp", null, false);
-		GameObject graphics = Child(edit.unitHelp, "ButtonUnitHelp/UnitButtonGraphics");
-		Child(graphics, "BG").AddComponent<UI2DSprite>();
-		Labelled("UnitName", graphics);
-		Labelled("UnitText", graphics).GetComponent<UILabel>().width = 320;
-		Child(graphics, "UnitPictureContainer");
+		edit.unitHelp = HelpWindow();
 		manager.SetActive(true);
 		palette.ForEach(b => b.SetActive(true));
 		EngineHost.Frame();
@@ -163,37 +158,17 @@ public class EditTest : BattleTest
 		Tap(Slot(1));
 		Assert.Null(ApplicationManager.instance.NowProcessButton);
 		Assert.False(Slot(1).GetComponent<Animator>().triggers.Contains("push"));
-		GameObject close = Obj("ButtonUnitHelpClose", null, false);
-		close.AddComponent<Animator>();
-		EditButtonBase closer = close.AddComponent<EditButtonBase>();
-		closer.button_id = "UnitHelpClose";
-		closer.pause_flg = true;
-		close.SetActive(true);
-		closer.OnPress(true);
-		closer.OnPress(false);
-		closer.AnimeReleaseEnd();
+		Press(Button("UnitHelpClose", null, true));
 		EngineHost.Frame();
 		Assert.False(edit.unitHelp.activeSelf || edit.paused_flg);
 		Assert.Equal(0, help.Find("UnitPictureContainer").children.Count);
 	}
 
-	EditButtonBase Button(string id, GameObject target = null, bool inMenu = false)
+	static EditButtonBase Button(string id, GameObject target = null, bool inMenu = false)
 	{
-		GameObject go = Obj("Button" + id, null, false);
-		go.AddComponent<Animator>();
-		EditButtonBase b = go.AddComponent<EditButtonBase>();
-		b.button_id = id;
+		EditButtonBase b = Button<EditButtonBase>(id, inMenu);
 		b.target_menu = target;
-		b.pause_flg = inMenu;
-		go.SetActive(true);
 		return b;
-	}
-
-	static void Press(EditButtonBase b)
-	{
-		b.OnPress(true);
-		b.OnPress(false);
-		if (b.GetComponent<Animator>().triggers.Remove("release")) b.AnimeReleaseEnd();
 	}
 
 	[Fact]

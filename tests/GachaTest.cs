@@ -41,32 +41,9 @@ public class GachaTest : BattleTest
 		gacha = manager.AddComponent<Gacha>();
 		gacha.pauseBG = Obj("PauseBG", scene, false);
 		gacha.sold_out = Obj("SoldOut", scene, false);
-		gacha.unitHelp = Obj("UnitHelp", scene, false);
-		GameObject graphics = Child(gacha.unitHelp, "ButtonUnitHelp/UnitButtonGraphics");
-		Child(graphics, "BG").AddComponent<UI2DSprite>();
-		Labelled("UnitName", graphics);
-		Labelled("UnitText", graphics).GetComponent<UILabel>().width = 320;
-		Child(graphics, "UnitPictureContainer");
+		gacha.unitHelp = HelpWindow(scene);
 		scene.SetActive(true);
 		EngineHost.Frame();
-	}
-
-	GachaButtonBase Button(string id)
-	{
-		GameObject go = Obj("Button" + id, null, false);
-		go.AddComponent<Animator>();
-		GachaButtonBase b = go.AddComponent<GachaButtonBase>();
-		b.button_id = id;
-		b.pause_flg = id == "UnitHelpClose";
-		go.SetActive(true);
-		return b;
-	}
-
-	static void Press(GachaButtonBase b)
-	{
-		b.OnPress(true);
-		b.OnPress(false);
-		if (b.GetComponent<Animator>().triggers.Remove("release")) b.AnimeReleaseEnd();
 	}
 
 	[Fact]
@@ -129,7 +106,7 @@ public class GachaTest : BattleTest
 		Assert.False(lowest);
 
 		GameObject.Find("GachaButton").GetComponent<Animator>().triggers.Clear();
-		Press(Button("UnitHelpClose"));
+		Press(Button<GachaButtonBase>("UnitHelpClose", true));
 		Assert.False(gacha.unitHelp.activeSelf || gacha.gacha_now_flg);
 		Assert.True(Triggered(GameObject.Find("GachaButton"), "tap_ok"));
 	}
@@ -138,7 +115,7 @@ public class GachaTest : BattleTest
 	public void BackToTheTitleByButtonOrAndroidKey()
 	{
 		BuildGacha();
-		Press(Button("TitleBack"));
+		Press(Button<GachaButtonBase>("TitleBack"));
 		EngineHost.RunFor(0.5f);
 		Assert.Equal("Title", Application.loadedLevelName);
 
