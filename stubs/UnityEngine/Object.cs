@@ -201,9 +201,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { EngineHost.Invoke(this, methodName, time); }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform>();
