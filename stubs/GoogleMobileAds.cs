@@ -22,10 +22,9 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView
 	{
-		internal readonly string adUnitId;
 		internal bool loaded, visible;
 
-		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { this.adUnitId = adUnitId; }
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
 		public void LoadAd(AdRequest request) { loaded = true; }
 
@@ -36,11 +35,10 @@ namespace GoogleMobileAds.Api
 
 	public class InterstitialAd
 	{
-		internal readonly string adUnitId;
 		int loadFrame = -1;
 		internal int shown;
 
-		public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+		public InterstitialAd(string adUnitId) { }
 
 		public void LoadAd(AdRequest request) { loadFrame = Time.frameCount; }
 

@@ -19,14 +19,6 @@ public abstract class BattleTest : GameTest
 		typeof(Enemy_Mamori), typeof(Enemy_Zip), typeof(Enemy_Warp), typeof(Enemy_Mato), typeof(Enemy_Drop), typeof(Enemy_Toge),
 		typeof(Enemy_Moguri), typeof(Enemy_Pile), typeof(Enemy_Kaminari), typeof(Enemy_Bomb), typeof(Enemy_BossA), typeof(Enemy_BossB), typeof(Enemy_BossC) };
 
-	protected static GameObject Obj(string name, GameObject parent = null, bool active = true)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(active);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 	// The child at the path, made where missing.
 	protected static GameObject Child(GameObject parent, string path)
 	{
@@ -244,6 +236,8 @@ public abstract class BattleTest : GameTest
 		get { return Field<int>(battle, "Money"); }
 		set { typeof(Battle).GetField("Money", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(battle, value); }
 	}
+
+	protected static float Gauge { get { return GameObject.Find("HpGageMain").GetComponent<UI2DSprite>().fillAmount; } }
 
 	protected static CriAtomSource Sound { get { return App.GetComponent<CriAtomSource>(); } }
 

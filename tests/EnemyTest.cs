@@ -9,8 +9,6 @@ public class EnemyTest : BattleTest
 		return ((GameObject)Object.Instantiate(App.ListEnemyData[row].Prefab, new Vector3(x, y, 1), Quaternion.identity)).GetComponent<EnemyBase>();
 	}
 
-	static float Gauge { get { return GameObject.Find("HpGageMain").GetComponent<UI2DSprite>().fillAmount; } }
-
 	static int Alive<T>() where T : EnemyBase
 	{
 		return GameObject.FindGameObjectsWithTag("Enemy").Count(e => e.GetComponent<T>() != null);

@@ -3,8 +3,6 @@ using Xunit;
 
 public class ShotTest : BattleTest
 {
-	static float Gauge { get { return GameObject.Find("HpGageMain").GetComponent<UI2DSprite>().fillAmount; } }
-
 	[Fact]
 	public void CoinsPayOnlyOnTheGround()
 	{

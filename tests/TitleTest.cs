@@ -9,14 +9,6 @@ public class TitleTest : GameTest
 	GameObject ui;
 	readonly Dictionary<string, TitleButton> buttons = new Dictionary<string, TitleButton>();
 
-	static GameObject Obj(string name, GameObject parent = null, bool active = true)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(active);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 	// The Title scene's objects as the scene holds them, on top of the booted Init object.
 	void BuildTitle()
 	{
@@ -30,8 +22,7 @@ public class TitleTest : GameTest
 		ui = Obj("UI Camera");
 		ui.AddComponent<Camera>();
 		GameObject unlock = Obj("UnlockContainer", ui, false);
-		Obj("MenuTitleContainer/EditTitle", Obj("MenuTitleContainer", unlock)).name = "EditTitle";
-		unlock.transform.Find("MenuTitleContainer/EditTitle").gameObject.AddComponent<UILabel>();
+		Obj("EditTitle", Obj("MenuTitleContainer", unlock)).AddComponent<UILabel>();
 		for (int i = 1; i <= 3; i++) Obj("MainText" + i, unlock, false);
 		Obj("Ground").transform.position = new Vector3(0, -2.5f, 0);
 		Obj("GroundFill").AddComponent<UIWidget>();

@@ -10,8 +10,13 @@ namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
-		internal virtual bool Contains(Vector2 p) { return false; }
 		internal virtual (Vector2 min, Vector2 max) Bounds() { return (Vector2.zero, Vector2.zero); }
+
+		internal bool Contains(Vector2 p)
+		{
+			var (min, max) = Bounds();
+			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
+		}
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -25,12 +30,6 @@ namespace UnityEngine
 			Vector2 c = (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
 			Vector2 h = new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2);
 			return (c - h, c + h);
-		}
-
-		internal override bool Contains(Vector2 p)
-		{
-			var (min, max) = Bounds();
-			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
 		}
 	}
 
