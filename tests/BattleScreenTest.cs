@@ -65,6 +65,7 @@ public class BattleScreenTest : BattleTest
 	{
 		PlayerPrefs.SetInt("ListUserDeck7", 20);
 		BuildBattle();
+		Assert.Equal("UNITS:0", Label("LabelUNITS"));
 		GameObject unit = Place(0, 0, -2.2f);
 		Assert.Equal(400, Money);
 		Assert.Contains("SE_BUY", Sound.played);
@@ -101,7 +102,7 @@ public class BattleScreenTest : BattleTest
 		Assert.True(CostCheck(3));
 		Assert.False(Button(3).GetComponent<BoxCollider2D>().enabled);
 		Assert.False(CostCheck(6));
-		Assert.Equal("UNITS:12", GameObject.Find("LabelUNITS").GetComponent<UILabel>().text);
+		Assert.Equal("UNITS:5", Label("LabelUNITS"));
 	}
 
 	[Fact]
@@ -222,5 +223,10 @@ public class BattleScreenTest : BattleTest
 		Assert.Same(strong.transform, battle.LockOnBlue.transform.parent);
 		Assert.True(battle.LockOnBlue.activeSelf);
 		Assert.Equal(76, unit.unit_true_deg);
+
+		Touch(unit.gameObject, Contact("EnemyAttack"), unit.HP);
+		EngineHost.Frame();
+		Assert.False(battle.LockOnBlue.activeSelf);
+		Assert.Null(battle.LockOnBlue_Target);
 	}
 }

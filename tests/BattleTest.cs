@@ -42,9 +42,11 @@ public abstract class BattleTest : GameTest
 		return go;
 	}
 
-	protected static GameObject Prefab(string path, GameObject go)
+	// Unit and wall prefabs are saved inactive, the others active; a prefab never wakes.
+	protected static GameObject Prefab(string path, GameObject go, bool active = true)
 	{
 		EngineHost.Register(path, go);
+		go.SetActive(active);
 		return go;
 	}
 
@@ -82,7 +84,7 @@ public abstract class BattleTest : GameTest
 			case Tama_Ken ken: ken.se_que_name = "SE_KEN"; break;
 			case Tama_Hone hone: hone.pf_effect = Effect; hone.se_que_name = "SE_HONE"; break;
 		}
-		return Prefab("Prefab/Unit/" + name, go);
+		return Prefab("Prefab/Unit/" + name, go, false);
 	}
 
 	protected static GameObject EnemyPrefab(string name, Type script)
@@ -104,7 +106,10 @@ public abstract class BattleTest : GameTest
 		enemy.pf_kanden = Shot<Kanden>("Kanden");
 		GameObject drop = Shot<EnemyDrop>("EnemyDrop", "EnemyAttack"), toge = Shot<Toge>("Toge", "EnemyAttack");
 		switch (enemy) {
-			case Enemy_Bunretsu b: b.pf_enemy_self = go; break;
+			case Enemy_Bunretsu b when name == "Enemy_Bunretsu":
+				b.pf_enemy_self = EnemyPrefab("Enemy_Bunretsu_Half", typeof(Enemy_Bunretsu));
+				b.pf_enemy_self.GetComponent<Enemy_Bunretsu>().bunretsu_stop_flg = true;
+				break;
 			case Enemy_Drop d: d.pf_enemy_bomb = drop; break;
 			case Enemy_Moguri m: m.pf_enemy_bomb = drop; break;
 			case Enemy_BossDrill m: m.pf_enemy_bomb = drop; break;
@@ -128,7 +133,7 @@ public abstract class BattleTest : GameTest
 		foreach (string wall in new[] { "Wall_Wood", "Wall_Metal", "Wall_Stone", "Wall_Gold" }) {
 			GameObject go = Body(wall, "Wall");
 			go.AddComponent<Wall>().HP = 5;
-			Prefab("Prefab/Unit/" + wall, go);
+			Prefab("Prefab/Unit/" + wall, go, false);
 		}
 		string[] items = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "item_data.csv"));
 		foreach (string item in items.Take(16).Select(l => l.Split(',')[0])) {
@@ -241,9 +246,12 @@ public abstract class BattleTest : GameTest
 
 	protected static CriAtomSource Sound { get { return App.GetComponent<CriAtomSource>(); } }
 
+	// A copy switched on, as the battle places one.
 	protected static GameObject Spawn(string path, float x, float y, float deg = 0)
 	{
-		return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.Euler(0, 0, deg));
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.Euler(0, 0, deg));
+		go.SetActive(true);
+		return go;
 	}
 
 	// What a contact hands over: a collider of that tag and layer, away from the field.

@@ -104,7 +104,9 @@ public class EditTest : BattleTest
 		Assert.Equal(("ハンドガンだま＋", "￥140"), (Text(Slot(0), "UnitName"), Text(Slot(0), "UnitPrice")));
 		Assert.Equal(("木のカベ", "￥50"), (Text(Slot(6), "UnitName"), Text(Slot(6), "UnitPrice")));
 		Assert.Equal(0.5f, Slot(6).GetComponent<UIWidget>().leftAnchor.relative);
-		Assert.Equal(2, Slot(0).transform.Find("UnitButtonGraphics/UnitPictureContainer").children.Count);
+		Transform picture = Slot(0).transform.Find("UnitButtonGraphics/UnitPictureContainer");
+		Assert.Equal(2, picture.children.Count);
+		Assert.Equal((1f, Quaternion.identity), (picture.GetComponentInChildren<UI2DSprite>().color.a, picture.children[0].rotation));
 	}
 
 	[Fact]

@@ -124,9 +124,14 @@ public class EnemyTest : BattleTest
 		Touch(split.gameObject, Contact("Attack"));
 		EngineHost.Frame();
 		Assert.False(split);
-		Assert.Equal(new[] { 2, 2 }, GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyBase>()).Where(e => e != grounded && e is Enemy_Bunretsu).Select(e => e.poison_count));
+		EnemyBase[] halves = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyBase>()).Where(e => e != grounded && e is Enemy_Bunretsu).ToArray();
+		Assert.Equal(new[] { (2, 10), (2, 10) }, halves.Select(e => (e.poison_count, e.HP)));
 		Touch(grounded.gameObject, Contact("Ground"));
 		Assert.Equal(2, Alive<Enemy_Bunretsu>());
+		halves[0].HP = 1;
+		Touch(halves[0].gameObject, Contact("Attack"));
+		EngineHost.Frame();
+		Assert.Equal(1, Alive<Enemy_Bunretsu>());
 
 		EnemyBase zip = Foe(7);
 		zip.transform.localScale = new Vector3(0.5f, 0.5f, 1);
