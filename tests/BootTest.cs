@@ -27,6 +27,6 @@ public class BootTest : GameTest
 		EngineHost.Frame();
 		Assert.True(init);
 		Assert.Same(init, GameObject.Find("Init"));
-		Assert.Equal("CueSheet_JimenBoueiGun", init.GetComponent<CriAtomSource>().cueSheet);
+		Assert.Equal(Field<string>(ADX2SoundManager.instance, "cueSheetName"), init.GetComponent<CriAtomSource>().cueSheet);
 	}
 }

@@ -2,12 +2,11 @@
  * Stand-in for the engine's rendering parts (UnityEngine): Camera (orthographic maths only),
  * Animator (triggers and played states kept as state; no clips and no animation events),
  * SpriteRenderer, Sprite and Texture2D, whose ReadPixels sees a blank black screen and whose
- * EncodeToPNG writes a valid PNG. Nothing is drawn.
+ * EncodeToPNG writes a valid PNG through the served package StbImageWriteSharp. Nothing is drawn.
  */
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -103,50 +102,13 @@ namespace UnityEngine
 
 		public void Apply() { }
 
+		// Rows are kept bottom-up, as the engine keeps them; the served encoder writes them top-down.
 		public byte[] EncodeToPNG()
 		{
-			MemoryStream raw = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Fastest, true)) {
-				for (int row = height - 1; row >= 0; row--) {
-					z.WriteByte(0);
-					z.Write(pixels, row * width * 4, width * 4);
-				}
-			}
 			MemoryStream png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-			Chunk(png, "IHDR", BigEndian(width, height, 0x08060000, 0), 13);
-			Chunk(png, "IDAT", raw.ToArray(), (int)raw.Length);
-			Chunk(png, "IEND", new byte[0], 0);
+			StbImageWrite.stbi_flip_vertically_on_write(1);
+			new ImageWriter().WritePng(pixels, width, height, ColorComponents.RedGreenBlueAlpha, png);
 			return png.ToArray();
-		}
-
-		static byte[] BigEndian(params int[] values)
-		{
-			byte[] b = new byte[values.Length * 4];
-			for (int i = 0; i < values.Length; i++) {
-				for (int k = 0; k < 4; k++) b[i * 4 + k] = (byte)(values[i] >> (24 - 8 * k));
-			}
-			return b;
-		}
-
-		static void Chunk(Stream s, string type, byte[] data, int length)
-		{
-			byte[] body = new byte[4 + length];
-			for (int i = 0; i < 4; i++) body[i] = (byte)type[i];
-			Array.Copy(data, 0, body, 4, length);
-			s.Write(BigEndian(length), 0, 4);
-			s.Write(body, 0, body.Length);
-			s.Write(BigEndian((int)Crc(body)), 0, 4);
-		}
-
-		static uint Crc(byte[] data)
-		{
-			uint c = 0xFFFFFFFF;
-			foreach (byte b in data) {
-				c ^= b;
-				for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-			}
-			return ~c;
 		}
 	}
 }
