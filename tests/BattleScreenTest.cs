@@ -4,8 +4,6 @@ using Xunit;
 
 public class BattleScreenTest : BattleTest
 {
-	static string Text(UnitButton b, string part) { return b.transform.Find("UnitButtonGraphics/" + part).GetComponent<UILabel>().text; }
-
 	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
 	[Fact]

@@ -135,7 +135,7 @@ public abstract class BattleTest : GameTest
 			go.AddComponent<Wall>().HP = 5;
 			Prefab("Prefab/Unit/" + wall, go, false);
 		}
-		string[] items = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "item_data.csv"));
+		string[] items = System.IO.File.ReadAllLines(System.IO.Path.Combine(Resources.folder, "item_data.csv"));
 		foreach (string item in items.Take(16).Select(l => l.Split(',')[0])) {
 			GameObject go = Obj(item, null, false);
 			go.AddComponent<Animator>();
@@ -145,7 +145,7 @@ public abstract class BattleTest : GameTest
 		}
 		Prefab("Prefab/Item/Dynamite", Shot<Dynamite>("Dynamite"));
 		Prefab("Prefab/Item/MiniShield", Shot<MiniShield>("MiniShield"));
-		string[] enemies = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "enemy_data.csv"));
+		string[] enemies = System.IO.File.ReadAllLines(System.IO.Path.Combine(Resources.folder, "enemy_data.csv"));
 		for (int i = 0; i < enemies.Length; i++) EnemyPrefab(enemies[i].Split(',')[0], EnemyScripts[i]);
 	}
 
@@ -307,6 +307,9 @@ public abstract class BattleTest : GameTest
 	}
 
 	protected static bool Triggered(GameObject go, string trigger) { return go.GetComponent<Animator>().triggers.Contains(trigger); }
+
+	// A label's text on a unit button of the battle or the team edit.
+	protected static string Text(Component b, string part) { return b.transform.Find("UnitButtonGraphics/" + part).GetComponent<UILabel>().text; }
 
 	protected static UnitButton Button(int slot) { return GameObject.Find("UnitButton " + slot).GetComponent<UnitButton>(); }
 

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using GoogleMobileAds.Api;
@@ -21,7 +20,7 @@ public class CoreTest : GameTest
 		Assert.EndsWith(" -3:16@10 16:1@0 16:0@10000", Events());
 		Assert.Equal(15, App.ListStageData.Count(e => e.EventID == -3));
 
-		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "stage_data_9.csv");
+		string file = Path.Combine(Resources.folder, "stage_data_9.csv");
 		File.WriteAllText(file, "17\n,,,,3,2\n-1\n,1,,,,,,,,,,,,,,,2");
 		try {
 			App.LoadStageData(9);

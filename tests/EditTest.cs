@@ -56,8 +56,6 @@ public class EditTest : BattleTest
 
 	static UnitEditButton Palette(string path) { return GameObject.Find("EditContainer/" + path).GetComponent<UnitEditButton>(); }
 
-	static string Text(UnitEditButton b, string part) { return b.transform.Find("UnitButtonGraphics/" + part).GetComponent<UILabel>().text; }
-
 	// Release animations end as the animator would, for every button that played one.
 	static void ReleaseEnds()
 	{
