@@ -9,6 +9,7 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using GoogleMobileAds.Api ;
 
 /// <summary>
@@ -111,7 +112,7 @@ public class ApplicationManager : MonoBehaviour
             string[] Exp = StrData.Split(',');
             Data.PrefabName = Exp[0];
             Data.Name = Exp[1];
-            Data.PriceRate = float.Parse(Exp[2]);
+            Data.PriceRate = float.Parse(Exp[2], CultureInfo.InvariantCulture);
             Data.Caption = Exp[3];
             ListItemData.Add(Data);
             // Item flags are added before any unit flags, which fixes the order of ListUnlock.
@@ -138,11 +139,11 @@ public class ApplicationManager : MonoBehaviour
             // above 1 are not clamped here.
             if(i < 20)
             {
-                Data.MenuColor = new Color(float.Parse(Exp[3]) / 255 * 1.5f, float.Parse(Exp[4]) / 255 * 1.5f , float.Parse(Exp[5]) / 255 * 1.5f);
+                Data.MenuColor = new Color(float.Parse(Exp[3], CultureInfo.InvariantCulture) / 255 * 1.5f, float.Parse(Exp[4], CultureInfo.InvariantCulture) / 255 * 1.5f , float.Parse(Exp[5], CultureInfo.InvariantCulture) / 255 * 1.5f);
             }
             else
             {
-                Data.MenuColor = new Color(float.Parse(Exp[3]) / 255, float.Parse(Exp[4]) / 255, float.Parse(Exp[5]) / 255);
+                Data.MenuColor = new Color(float.Parse(Exp[3], CultureInfo.InvariantCulture) / 255, float.Parse(Exp[4], CultureInfo.InvariantCulture) / 255, float.Parse(Exp[5], CultureInfo.InvariantCulture) / 255);
             }
 
             Data.Caption = Exp[6];

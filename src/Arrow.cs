@@ -50,6 +50,7 @@ public class Arrow : MonoBehaviour
     {
 
         t.localRotation = Quaternion.Euler(new Vector3(0, 0, Random.Range(0, 360)));
+        arrow_flg = false;
 
         //消去アニメーションを設定
         anim.SetTrigger("delete");

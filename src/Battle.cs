@@ -915,6 +915,7 @@ public class Battle : MonoBehaviour {
 		ListSelectUnit.Clear();
 		Collider2D[] hit = Physics2D.OverlapPointAll (touchPoint, unit_layer_mask);
 		foreach (Collider2D x in hit) {
+			if (x.GetComponent<TamaBase>() == null) continue;
 			float dist = Vector2.Distance (touchPoint, x.transform.position);
 			UnitSelector us = new UnitSelector ();
 			us.gameobject = x.gameObject;

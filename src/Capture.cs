@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 public class Capture : MonoBehaviour {
 
@@ -38,7 +39,7 @@ public class Capture : MonoBehaviour {
 			_unitData.PrefabName = unitDataValues [0];
 			_unitData.Name = unitDataValues [1];
 			_unitData.Price = int.Parse (unitDataValues [2]);
-			_unitData.MenuColor = new Color (float.Parse (unitDataValues [3]) / 255.0f * 1.5f, float.Parse (unitDataValues [4]) / 255.0f * 1.5f, float.Parse (unitDataValues [5]) / 255.0f * 1.5f);
+			_unitData.MenuColor = new Color (float.Parse (unitDataValues [3], CultureInfo.InvariantCulture) / 255.0f * 1.5f, float.Parse (unitDataValues [4], CultureInfo.InvariantCulture) / 255.0f * 1.5f, float.Parse (unitDataValues [5], CultureInfo.InvariantCulture) / 255.0f * 1.5f);
 			_unitData.Caption = unitDataValues [6];
 			//リストに追加する
 			ListUnitData.Add (_unitData);

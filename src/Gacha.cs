@@ -63,7 +63,7 @@ public class Gacha : MonoBehaviour {
 		// ガチャリストシャッフル
 		for (int i = 0; i < ListGachaBall.Count; i++) {
 			GameObject temp = ListGachaBall [i];
-			int randomIndex = Random.Range (0, ListGachaBall.Count);
+			int randomIndex = Random.Range (i, ListGachaBall.Count);
 			ListGachaBall [i] = ListGachaBall [randomIndex];
 			ListGachaBall [randomIndex] = temp;
 		}

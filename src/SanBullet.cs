@@ -33,6 +33,7 @@ public class SanBullet : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter2D(Collider2D col){
+		this.delete_flg = true;
 		this.t.localRotation = Quaternion.Euler (new Vector3 (0,0,Random.Range(0,360)));;
 		this.anim.SetTrigger("delete");
 		this.r2d.isKinematic = true;

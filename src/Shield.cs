@@ -19,7 +19,7 @@ public class Shield : MonoBehaviour {
 	//固定フレームでの処理
 	void FixedUpdate(){
 		if (Time.timeScale < 1f) return;
-		if (this.shield_size <= this.max_shield_size && Time.time - this.shield_time >= 1.0f){
+		if (this.shield_size < this.max_shield_size && Time.time - this.shield_time >= 1.0f){
 			this.shield_size += 0.1f;
 			this.t.localScale = new Vector3(this.shield_size, this.shield_size, 1);
 			this.anim.SetTrigger("damage");

@@ -207,7 +207,7 @@ public class TamaBase : MonoBehaviour {
 			
 			if (this.item_id == 3){
 				GameObject dynamite = this.t.FindChild("body/a_dynamite(Clone)/dynamite").gameObject;
-				Instantiate(this.pf_item, this.t.position, Quaternion.Euler (new Vector3 (0, 0, dynamite.transform.rotation.z)));
+				Instantiate(this.pf_item, this.t.position, Quaternion.Euler (new Vector3 (0, 0, dynamite.transform.rotation.eulerAngles.z)));
 				dynamite.SetActive(false);
 			}
 			if (this.item_id == 6){
@@ -349,6 +349,7 @@ public class TamaBase : MonoBehaviour {
 		if (this.item_obj){
 			Destroy (this.item_obj);
 		}
+		if (this.item_id == 6) Destroy (this.pf_item);
 		
 		if (this.t.FindChild("DirectionArrow")){
 			this.t.FindChild("DirectionArrow").SetParent(this.t.parent);

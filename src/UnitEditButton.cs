@@ -193,8 +193,8 @@ public class UnitEditButton : MonoBehaviour {
 		if(targetUnitButton.item_button_flg == true) {
 
 			// アイテム
-			if(userDeckUnitID > 15 && targetUnitButton.EquipItemID != -1) {
-				// ユニットID15より後はアイテム装備禁止
+			if((userDeckUnitID == -1 || userDeckUnitID > 15) && targetUnitButton.EquipItemID != -1) {
+				// 空きスロットとユニットID15より後はアイテム装備禁止
 				ADX2SoundManager.instance.PlaySe("SE_CANCEL");
 				return;
 

@@ -62,7 +62,7 @@ public class Wall : MonoBehaviour
 	protected virtual void Damaged()
 	{
 		// HPチェック
-		if (HP < 0)
+		if (HP <= 0)
 		{
 			return;
 		}
@@ -98,6 +98,7 @@ public class Wall : MonoBehaviour
 				if (s_tama == null)
 				{
 					Debug.Log(col.gameObject.name);
+					continue;
 				}
 				col.gameObject.GetComponent<TamaBase>().ground_check_mode = 1;
 			}
@@ -174,7 +175,11 @@ public class Wall : MonoBehaviour
 		Collider2D[] cols = Physics2D.OverlapAreaAll(p1, p2, tama_layer_mask);
 		foreach (Collider2D col in cols)
 		{
-			col.gameObject.GetComponent<TamaBase>().ground_check_mode = 2;
+			TamaBase s_tama = col.gameObject.GetComponent<TamaBase>();
+			if (s_tama != null)
+			{
+				s_tama.ground_check_mode = 2;
+			}
 		}
 	}
 

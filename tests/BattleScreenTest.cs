@@ -118,6 +118,8 @@ public class BattleScreenTest : BattleTest
 		Assert.Equal(-1f, first.transform.localScale.x);
 
 		TamaBase second = Place(1, 0, -2.2f).GetComponent<TamaBase>();
+		// Something on the unit layer that is not a unit is passed over.
+		Contact("Untagged", LayerMask.NameToLayer("Unit")).transform.position = new Vector3(0, -2.13f, 0);
 		PointDown(1.5f, 1);
 		PointUp(1.5f, 1);
 		Assert.False(battle.setUnitDirFlg);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -8,9 +9,16 @@ public class BootTest : GameTest
 	[Fact]
 	public void BootReadsTablesAndLoadsTitleKeepingInit()
 	{
-		GameObject init = Program.Boot();
+		// A device whose locale writes decimals with a comma reads the tables all the same.
+		CultureInfo culture = (CultureInfo)CultureInfo.InvariantCulture.Clone(), before = CultureInfo.CurrentCulture;
+		culture.NumberFormat.NumberDecimalSeparator = ",";
+		culture.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = culture;
+		GameObject init;
+		try { init = Program.Boot(); } finally { CultureInfo.CurrentCulture = before; }
 
 		Assert.Equal(26, App.ListItemData.Count);
+		Assert.Equal(1.2f, App.ListItemData[0].PriceRate);
 		Assert.Equal(36, App.ListUnitData.Count);
 		Assert.Equal(19, App.ListEnemyData.Count);
 		Assert.Equal(new[] { 0, 3, 4, 5, 1, 2, 16, 17 }, App.ListUserDeck);

@@ -127,6 +127,8 @@ public class EditTest : BattleTest
 		Drag(item, Slot(6));
 		Assert.Equal((16, -1), Held(6));
 		Assert.Contains("SE_CANCEL", Sound.played);
+		Drag(item, Slot(1));
+		Assert.Equal(((-1, -1), (5, 4)), (Held(1), Held(3)));
 
 		Drag(Slot(3), Slot(4));
 		Assert.Equal((5, 4), Held(4));

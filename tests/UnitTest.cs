@@ -25,6 +25,8 @@ public class UnitTest : BattleTest
 
 		Wall wall = Spawn("Prefab/Unit/Wall_Metal", 1, -2f).GetComponent<Wall>();
 		wall.se_flg = 1;
+		// Something on the unit layer that is not a unit, found before the unit on the wall.
+		Contact("Untagged", LayerMask.NameToLayer("Unit")).transform.position = new Vector3(1, -1.7f, 0);
 		Assert.Equal(20, wall.gameObject.layer);
 		wall.SetComplete();
 		Assert.Equal(10, wall.gameObject.layer);
