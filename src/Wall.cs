@@ -100,7 +100,7 @@ public class Wall : MonoBehaviour
 					Debug.Log(col.gameObject.name);
 					continue;
 				}
-				col.gameObject.GetComponent<TamaBase>().ground_check_mode = 1;
+				s_tama.ground_check_mode = 1;
 			}
 		}
 		else if (hp_per <= 0.2f)
