@@ -2,9 +2,6 @@
  * Enum sets for NGUI tween control: play direction, when to disable after playing, how to treat
  * disabled targets, and which UI event starts playback.
  */
-using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
-
 namespace AnimationOrTween
 {
 	public enum Direction

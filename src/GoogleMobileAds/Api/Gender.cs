@@ -1,9 +1,6 @@
 /*
  * Three-value gender enum; Unknown comes first, so it has value zero.
  */
-using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
-
 namespace GoogleMobileAds.Api
 {
 	public enum Gender

@@ -2,9 +2,6 @@
  * App-side purchase hook: receives finished purchases, decides whether an SKU is valid, and
  * supplies the Android public key.
  */
-using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
-
 namespace GoogleMobileAds.Api
 {
 	public interface IInAppPurchaseHandler

@@ -2,9 +2,6 @@
  * Callbacks an ad client fires during an ad's life: load success, load failure with a message,
  * open, closing, closed, and leaving the app.
  */
-using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
-
 namespace GoogleMobileAds.Common
 {
 	internal interface IAdListener

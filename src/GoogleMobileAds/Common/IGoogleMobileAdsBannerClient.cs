@@ -3,7 +3,6 @@
  * load a request and show, hide or destroy it.
  */
 using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
 
 namespace GoogleMobileAds.Common
 {

@@ -3,7 +3,6 @@
  * ad, and pass a purchase listener with an Android public key.
  */
 using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
 
 namespace GoogleMobileAds.Common
 {

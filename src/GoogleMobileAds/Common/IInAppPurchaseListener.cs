@@ -2,7 +2,6 @@
  * Internal bridge that forwards purchase completion and SKU validity checks to a handler.
  */
 using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
 
 namespace GoogleMobileAds.Common
 {
