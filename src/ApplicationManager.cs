@@ -395,7 +395,7 @@ public class ApplicationManager : MonoBehaviour
         Debug.Log("画面サイズ：" + screenWidth + " x " + screenHeight);
 
         GameObject obj = GameObject.Find("Main Camera");
-        Camera tingCamera = obj.GetComponent<Camera>();
+        Camera mainCamera = obj.GetComponent<Camera>();
 
         //カメラの基準比率 9:16
         float camera_WorldH = 9f;
@@ -416,13 +416,13 @@ public class ApplicationManager : MonoBehaviour
         float hr_ad = display_h / display_hr;
 
         // 画面の高さをフィットするようにカメラのサイズを変更
-        tingCamera.orthographicSize = base_orthogra / hr_ad;
+        mainCamera.orthographicSize = base_orthogra / hr_ad;
 
         if (cameraWidth > -1.0f)
         {
             // Centres a viewport of width cameraWidth, so for 0.833 the rect starts at x ≈ 0.083,
             // and the background camera fills the two side strips.
-            tingCamera.rect = new Rect((1f - cameraWidth) / 2, 0, cameraWidth, 1f);
+            mainCamera.rect = new Rect((1f - cameraWidth) / 2, 0, cameraWidth, 1f);
 
             CreateBackgroundCamera();
         }

@@ -15,7 +15,7 @@ public class Capture : MonoBehaviour {
 
 	private float awake_time;
 	
-	private int i = 0;
+	private int unit_index = 0;
 
 	private int screen_capture_flg = 0;
 
@@ -71,7 +71,7 @@ public class Capture : MonoBehaviour {
 		// 生成から一定時間が経過するまでまたはフレーム更新をスキップするまではCaptureしない
 		if (Time.time - awake_time > wakeUpTime) {
 			if(screen_capture_flg == 0) {
-				string idstr = ListUnitData [i].PrefabName;
+				string idstr = ListUnitData [unit_index].PrefabName;
 				int enemy_id;
 				if (int.TryParse (idstr, out enemy_id)) {
 					add_unit = Instantiate(ListEnemyData[enemy_id].Prefab) as GameObject;
@@ -88,8 +88,8 @@ public class Capture : MonoBehaviour {
 				Destroy(add_unit);
 
 			} else if(screen_capture_flg == 2) {
-				i++;
-				if(i > 35) {
+				unit_index++;
+				if(unit_index > 35) {
 					Destroy(this);
 				} else {
 					screen_capture_flg = 0;
@@ -110,7 +110,7 @@ public class Capture : MonoBehaviour {
 		byte[] bytes = tex.EncodeToPNG();
 		Destroy(tex);
 		
-		string fileName = string.Format("UnitCapture{0:00}.png", i);				
+		string fileName = string.Format("UnitCapture{0:00}.png", unit_index);				
 		
 		File.WriteAllBytes (fileName, bytes);
 		Debug.Log("画像保存");    

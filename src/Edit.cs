@@ -46,12 +46,12 @@ public class Edit : MonoBehaviour {
 		}
 
 		for(int i = 0; i < 20; i++) {
-			int vsd = ApplicationManager.instance.ListUnitData[i].Price;
-			string un = ApplicationManager.instance.ListUnitData[i].Name;
+			int price = ApplicationManager.instance.ListUnitData[i].Price;
+			string unitName = ApplicationManager.instance.ListUnitData[i].Name;
 			GameObject subs = safe_container.Find ("UnitsMenu/UnitsContainer/SelectUnitButton "+i).gameObject;
 			if(ApplicationManager.instance.ListUnlock[26 + i]){
-				subs.transform.FindChild("UnitButtonGraphics/UnitName").GetComponent<UILabel>().text = un;
-				subs.transform.FindChild("UnitButtonGraphics/UnitPrice").GetComponent<UILabel>().text = "￥"+vsd;
+				subs.transform.FindChild("UnitButtonGraphics/UnitName").GetComponent<UILabel>().text = unitName;
+				subs.transform.FindChild("UnitButtonGraphics/UnitPrice").GetComponent<UILabel>().text = "￥"+price;
 				subs.transform.FindChild("UnitButtonGraphics/LockCheck").gameObject.SetActive(false);
 				subs.transform.FindChild("UnitButtonGraphics/BG").GetComponent<UI2DSprite>().color = ApplicationManager.instance.ListUnitData[i].MenuColor;
 			} else {
@@ -65,12 +65,12 @@ public class Edit : MonoBehaviour {
 		}
 		
 		for(int i = 20; i < ApplicationManager.instance.ListUnitData.Count; i++) {
-			int vsd = ApplicationManager.instance.ListUnitData[i].Price;
-			string un = ApplicationManager.instance.ListUnitData[i].Name;
+			int price = ApplicationManager.instance.ListUnitData[i].Price;
+			string unitName = ApplicationManager.instance.ListUnitData[i].Name;
 			GameObject subs = safe_container.Find ("EnemysMenu/EnemysContainer/SelectUnitButton "+i).gameObject;
 			if(ApplicationManager.instance.ListUnlock[26 + i]){
-				subs.transform.FindChild("UnitButtonGraphics/UnitName").GetComponent<UILabel>().text = un;
-				subs.transform.FindChild("UnitButtonGraphics/UnitPrice").GetComponent<UILabel>().text = "￥"+vsd;
+				subs.transform.FindChild("UnitButtonGraphics/UnitName").GetComponent<UILabel>().text = unitName;
+				subs.transform.FindChild("UnitButtonGraphics/UnitPrice").GetComponent<UILabel>().text = "￥"+price;
 				subs.transform.FindChild("UnitButtonGraphics/LockCheck").gameObject.SetActive(false);
 				subs.transform.FindChild("UnitButtonGraphics/BG").GetComponent<UI2DSprite>().color = ApplicationManager.instance.ListUnitData[i].MenuColor;
 			} else {

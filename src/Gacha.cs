@@ -103,14 +103,14 @@ public class Gacha : MonoBehaviour {
 		}
 
 		if (GachaBallCreateFlg && gacha_ball_left < ListGachaBall.Count) {
-			GameObject gachaBallPrefab = ListGachaBall [gacha_ball_left];
+			GameObject gachaBall = ListGachaBall [gacha_ball_left];
 			Vector3 gachaStartPos = new Vector3 (- 0.7f + 0.5f * (gacha_ball_left % 4) + Random.Range( -0.01f, 0.01f), 4f + Random.Range (-0.1f, 0.1f), 0f);
-			gachaBallPrefab.transform.position = gachaStartPos;
-			gachaBallPrefab.transform.rotation = Quaternion.Euler (new Vector3 (0f, 0f, Random.Range (0f, 360f)));
-			Animator gachaBallAnim = gachaBallPrefab.GetComponent<Animator> ();
+			gachaBall.transform.position = gachaStartPos;
+			gachaBall.transform.rotation = Quaternion.Euler (new Vector3 (0f, 0f, Random.Range (0f, 360f)));
+			Animator gachaBallAnim = gachaBall.GetComponent<Animator> ();
 			gachaBallAnim.Play ("idle", -1, Random.Range (0f, 1f));
 
-			Rigidbody2D r2d = gachaBallPrefab.GetComponent<Rigidbody2D> ();
+			Rigidbody2D r2d = gachaBall.GetComponent<Rigidbody2D> ();
 			r2d.isKinematic = false;
 			gacha_ball_left++;
 			if (gacha_ball_left == ListGachaBall.Count) {
