@@ -440,7 +440,7 @@ public class ApplicationManager : MonoBehaviour
         GameObject obj = GameObject.Find("Fade");
         if (obj != null)
         {
-            TweenAlpha Ta = TweenAlpha.Begin(obj, 0.5f, 0f);
+            TweenAlpha.Begin(obj, 0.5f, 0f);
             obj.GetComponent<TweenAlpha>().from = 1.0f;
         }
     }

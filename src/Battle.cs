@@ -538,7 +538,7 @@ public class Battle : MonoBehaviour {
 					// ガチャポイント取得
 					int tmpBoueiPoint = 0;
 					float difficulty = 1.0f + (0.5f * (ApplicationManager.instance.PlayStage - 1));
-					tmpBoueiPoint = Mathf.CeilToInt ((float)WaveNo * difficulty);
+					tmpBoueiPoint = Mathf.CeilToInt (WaveNo * difficulty);
 					ApplicationManager.instance.BoueiPoint += tmpBoueiPoint;
 					
 					textDisp.transform.FindChild("TitleText").GetComponent<UILabel>().text = "[ff0000]地面防衛失敗・・・[-]";
@@ -636,7 +636,7 @@ public class Battle : MonoBehaviour {
 					// ガチャポイント取得
 					int tmpBoueiPoint = 0;
 					float difficulty = 1.0f + (0.5f * (ApplicationManager.instance.PlayStage - 1));
-					tmpBoueiPoint = Mathf.CeilToInt ((float)WaveNo * difficulty * 2.0f);
+					tmpBoueiPoint = Mathf.CeilToInt (WaveNo * difficulty * 2.0f);
 					ApplicationManager.instance.BoueiPoint += tmpBoueiPoint;
 					
 					textDisp.transform.FindChild("TitleText").GetComponent<UILabel>().text = "[0099ff]地面防衛成功！！！[-]";
@@ -984,7 +984,7 @@ public class Battle : MonoBehaviour {
 		}
 		HpGageChangeFlg = true;
 		
-		HpGageMain.fillAmount = (float)GroundHP / (float)GroundHPMax;
+		HpGageMain.fillAmount = (float)GroundHP / GroundHPMax;
 		HpGageAnimator.SetTrigger("damaged");
 	}
 	

@@ -17,7 +17,7 @@ public class Bazooka : MonoBehaviour
     //自身のTransfrom
     Transform t;
     float effect_time;
-    UnityEngine.Vector2 attack_rot;
+    Vector2 attack_rot;
     //自身のリジッドコンポーネント
     Rigidbody2D r2d;
     //自身のアニメーターコンポーネント

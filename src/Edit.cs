@@ -158,7 +158,7 @@ public class Edit : MonoBehaviour {
 		
 		Vector3 subVector = GameObject.Find ("Ground").transform.position;
 		Vector2 subVector2;
-		subVector2 = (Vector2)subCamera.WorldToViewportPoint(subVector);
+		subVector2 = subCamera.WorldToViewportPoint(subVector);
 		UIWidget subWidget;
 		
 		subWidget = GameObject.Find ("MainContainer").GetComponent<UIWidget>();

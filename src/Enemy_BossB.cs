@@ -135,7 +135,7 @@ public class Enemy_BossB : EnemyBase
                 //10本のとげを出すぜ☆（＾～＾）
                 for (int i = 1; i <= 10; i++)
                 {
-                    var pos = base.transform.FindChild("back/toge" + i);
+                    var pos = transform.FindChild("back/toge" + i);
                     Instantiate(pf_enemy_toge, pos.position, pos.rotation);
                 }
 

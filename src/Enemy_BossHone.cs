@@ -157,10 +157,10 @@ public class Enemy_BossHone : EnemyBase
                 ADX2SoundManager.instance.PlaySe("SE_IAI");
                 for (int i = 1; i <= 2; i++)
                 {
-                    Transform t = base.transform.FindChild("back/hone2/attack_pos_r_" + i);
+                    Transform t = transform.FindChild("back/hone2/attack_pos_r_" + i);
                     Instantiate(pf_enemy_toge, t.position, t.rotation);
 
-                    Transform t2 = base.transform.FindChild("back/hone4/attack_pos_l_" + i);
+                    Transform t2 = transform.FindChild("back/hone4/attack_pos_l_" + i);
                     Instantiate(pf_enemy_toge, t2.position, t2.rotation);
                 }
                 toge_time = Time.time;

@@ -12,7 +12,7 @@ public class Enemy_Drop : EnemyBase
 
     protected override void EnemyAwake()
     {
-        toge_t = base.transform.FindChild("back/toge6");
+        toge_t = transform.FindChild("back/toge6");
         xs = UnityEngine.Random.Range(-1.5f, 1.5f);
 
         r2d.velocity = new Vector2(xs, UnityEngine.Random.Range(-0.5f, -1.0f));

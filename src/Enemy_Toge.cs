@@ -43,7 +43,7 @@ public class Enemy_Toge : EnemyBase
             anim.SetTrigger("shot");
             for (int i = 1; i <= 6; i++)
             {
-                Transform t = base.transform.FindChild("back/toge" + i);
+                Transform t = transform.FindChild("back/toge" + i);
                 GameObject obj = (GameObject)Instantiate(pf_enemy_toge, t.position, t.rotation);
 
                 if (this.gameObject.layer == LayerMask.NameToLayer("Enemy"))

@@ -31,7 +31,7 @@ public class Kaminari : MonoBehaviour {
 			if (col.tag == "Ground" && gameObject.layer == LayerMask.NameToLayer ("EnemyAttack")) {
 				battle.GroundDamage (1);
 			}
-			t.localRotation = Quaternion.Euler (new Vector3 (0f, 0f, (float)Random.Range (0, 360)));
+			t.localRotation = Quaternion.Euler (new Vector3 (0f, 0f, Random.Range (0, 360)));
 			anim.SetTrigger ("delete");
 			r2d.isKinematic = true;
 			gameObject.layer = 20;

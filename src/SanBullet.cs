@@ -25,7 +25,7 @@ public class SanBullet : MonoBehaviour {
 	void FixedUpdate(){
 		if (!delete_flg && Time.time - this.delete_time >= delete_limit_time){
 			this.delete_flg = true;
-			this.t.localRotation = Quaternion.Euler (new Vector3 (0,0,Random.Range(0,360)));;
+			this.t.localRotation = Quaternion.Euler (new Vector3 (0,0,Random.Range(0,360)));
 			this.anim.SetTrigger("delete");
 			this.r2d.isKinematic = true;
 			this.gameObject.layer = 20;
@@ -34,7 +34,7 @@ public class SanBullet : MonoBehaviour {
 	
 	void OnTriggerEnter2D(Collider2D col){
 		this.delete_flg = true;
-		this.t.localRotation = Quaternion.Euler (new Vector3 (0,0,Random.Range(0,360)));;
+		this.t.localRotation = Quaternion.Euler (new Vector3 (0,0,Random.Range(0,360)));
 		this.anim.SetTrigger("delete");
 		this.r2d.isKinematic = true;
 		this.gameObject.layer = 20;

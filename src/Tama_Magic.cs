@@ -40,7 +40,6 @@ public class Tama_Magic : TamaBase {
 			this.attack_time = Time.time;
 			this.attack_flg = true;
 			this.tamaAnim.ResetTrigger("idle");
-			this.tamaAnim.ResetTrigger("idle");
 			this.tamaAnim.SetTrigger("attack");
 		}
 	}

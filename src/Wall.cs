@@ -74,7 +74,7 @@ public class Wall : MonoBehaviour
 		HP--;
 
 		// HP判定
-		float hp_per = (float)HP / (float)HP_MAX;
+		float hp_per = (float)HP / HP_MAX;
 
 		if (HP == 0)
 		{
