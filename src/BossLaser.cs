@@ -34,8 +34,8 @@ public class BossLaser : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D col) {
-		string tag = col.tag;
-		if(tag == "Ground") {
+		string colTag = col.tag;
+		if(colTag == "Ground") {
 			anim.SetTrigger ("delete");
 			r2d.isKinematic = true;
 		} else {

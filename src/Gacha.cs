@@ -163,13 +163,13 @@ public class Gacha : MonoBehaviour {
 		uiCam.rect = cam.rect;
 
 		Vector3 gpos = GameObject.Find("Ground").transform.position;
-		Vector2 nmp = cam.WorldToViewportPoint (gpos);
+		Vector2 viewportPos = cam.WorldToViewportPoint (gpos);
 		UIWidget mainUI = GameObject.Find ("MainContainer").GetComponent<UIWidget> ();
-		mainUI.topAnchor.relative = nmp.y;
+		mainUI.topAnchor.relative = viewportPos.y;
 		gpos = GameObject.Find("GroundDown").transform.position;
-		nmp = cam.WorldToViewportPoint (gpos);
+		viewportPos = cam.WorldToViewportPoint (gpos);
 		UIWidget bgUI = GameObject.Find ("BGContainer").GetComponent<UIWidget> ();
-		bgUI.topAnchor.relative = nmp.y;
+		bgUI.topAnchor.relative = viewportPos.y;
 
 	}
 
